@@ -61,8 +61,8 @@ public static class Scenes
 		data.scoreData = new List<int> ();
 		data.comboData = new List<int> ();
 		data.parScore = new List<int> { 100, 60 };
-		data.masterScore = new List<int> { 200, 120 };
-		data.comboScore = new List<int> { 50, 30 };
+		data.masterScore = new List<int> { 180, 120 };
+		data.comboScore = new List<int> { 30, 30 };
 		Make ("Music", null, 0f, 0f).AddComponent<Singleton> ();
 		SoundManager sound = Make ("SoundManager", null, 0f, 0f).AddComponent<SoundManager> ();
 		sound.efxSource = sound.gameObject.AddComponent<AudioSource> ();
@@ -140,7 +140,7 @@ public static class Scenes
 		rock.AddComponent<ParticleSystem> ();
 		GameObject eagle = Trigger (Make ("Eagle", null, -8f, 5f), "Eagle");
 		EagleController eagleController = game.eagleController = eagle.AddComponent<EagleController> ();
-		eagleController.rb = eagle.AddComponent<Rigidbody2D> ();
+		(eagleController.rb = eagle.AddComponent<Rigidbody2D> ()).isKinematic = true;
 		eagleController.EagleRig = Make ("EagleRig", eagle, 0f, -0.3f);
 		eagleController.EagleRig.AddComponent<Animator> ();
 		eagleController.Rock = rock;

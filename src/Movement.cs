@@ -152,6 +152,7 @@ public class Movement : MonoBehaviour {
 		// reset the episode
 		gameManager.RestartLevel ();
 		gameManager.EpisodeConfirmPanel.SetActive(false);
+		gameManager.OverlayPanel.SetActive (false);
 
 		// show restart
 		gameManager.completeButton.SetActive (false);

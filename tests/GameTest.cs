@@ -11,8 +11,12 @@ using Xunit;
 // and scene 0, as the example starts.
 public abstract class GameTest : IDisposable
 {
+	protected readonly StringWriter Log = new StringWriter ();
+
 	protected GameTest ()
 	{
+		Console.SetError (Log);
+		Scenes.recordLevel = Scenes.testLevel = false;
 		Application.persistentDataPath = Directory.CreateTempSubdirectory ().FullName;
 		Start ();
 	}
@@ -40,6 +44,14 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static void Touch (string a, string b, Phase phase = Phase.Enter) => Host.Contact (Find (a), Find (b), phase);
+
+	// Every pickup of episode 1's first level in one juggle, then the combo: 185 points, 40 of combo.
+	protected static void ClearLevelOne ()
+	{
+		foreach (string pickup in new [] { "Apple", "Cherry", "Bananna", "Key", "Turtle" }) {
+			Touch ("Shell", pickup);
+		}
+	}
 
 	protected static void Tap (string button) => typeof (TouchController).GetMethod (button).Invoke (Find ("Controls").GetComponent<TouchController> (), null);
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject> ();
 		static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action> ();
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject> ();
-		static readonly List<(double due, Object owner, Action action)> timers = new List<(double, Object, Action)> ();
+		static readonly List<(double due, Action action)> timers = new List<(double, Action)> ();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo> ();
 
 		public static void Scene (int buildIndex, Action builder) => scenes [buildIndex] = builder;
@@ -41,8 +41,9 @@ namespace UnityEngine
 			Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
 			Time.now += Time.deltaTime;
 			Time.realNow += Time.fixedDeltaTime;
-			foreach (MonoBehaviour behaviour in Running ()) {
-				if (!behaviour.started) {
+			// Behaviours that a Start makes start in the same frame.
+			for (List<MonoBehaviour> starting; (starting = Running ().Where (b => !b.started).ToList ()).Count > 0;) {
+				foreach (MonoBehaviour behaviour in starting) {
 					behaviour.started = true;
 					Call (behaviour, "Start", null);
 				}
@@ -53,9 +54,7 @@ namespace UnityEngine
 			Run ("Update");
 			foreach (var timer in timers.Where (t => t.due <= Time.now + 1e-6).ToList ()) {
 				timers.Remove (timer);
-				if (!timer.owner.Dead) {
-					timer.action ();
-				}
+				timer.action ();
 			}
 			CrossPlatformInputManager.EndFrame ();
 		}
@@ -65,7 +64,7 @@ namespace UnityEngine
 		static void Run (string method)
 		{
 			foreach (MonoBehaviour behaviour in Running ()) {
-				if (!behaviour.Dead && behaviour.enabled && behaviour.gameObject.activeInHierarchy) {
+				if (behaviour.enabled && behaviour.gameObject.activeInHierarchy) {
 					Call (behaviour, method, null);
 				}
 			}
@@ -134,7 +133,7 @@ namespace UnityEngine
 						behaviour.awoken = true;
 						Call (behaviour, "Awake", null);
 					}
-					if (behaviour.enabled && !behaviour.Dead) {
+					if (behaviour.enabled) {
 						Call (behaviour, "OnEnable", null);
 					}
 				}
@@ -156,10 +155,13 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Later (float seconds, Object owner, Action action) => timers.Add ((Time.now + seconds, owner, action));
+		internal static void Later (float seconds, Action action) => timers.Add ((Time.now + seconds, action));
 
 		internal static void Call (MonoBehaviour behaviour, string name, object value)
 		{
+			if (behaviour.Dead) {
+				return;
+			}
 			Type type = behaviour.GetType ();
 			if (!methods.TryGetValue ((type, name), out MethodInfo method)) {
 				method = methods [(type, name)] = type.GetMethod (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

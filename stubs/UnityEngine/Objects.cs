@@ -18,7 +18,7 @@ namespace UnityEngine
 			if (t <= 0f) {
 				Host.DestroyNow (obj);
 			} else {
-				Host.Later (t, obj, () => Host.DestroyNow (obj));
+				Host.Later (t, () => Host.DestroyNow (obj));
 			}
 		}
 
@@ -108,9 +108,7 @@ namespace UnityEngine
 		public void SendMessage (string methodName, object value)
 		{
 			foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour> ().ToList ()) {
-				if (!destroyed) {
-					Host.Call (behaviour, methodName, value);
-				}
+				Host.Call (behaviour, methodName, value);
 			}
 		}
 	}
@@ -143,7 +141,7 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 
-		public void Invoke (string methodName, float time) => Host.Later (time, this, () => Host.Call (this, methodName, null));
+		public void Invoke (string methodName, float time) => Host.Later (time, () => Host.Call (this, methodName, null));
 	}
 
 	// Position is the world position, following the parent (its rotation and scale are not applied).
