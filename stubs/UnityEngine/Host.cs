@@ -29,6 +29,7 @@ namespace UnityEngine
 
 		public static void Prefab (string path, Action<GameObject> recipe) => prefabs [path] = new GameObject (path, false) { recipe = recipe };
 
+		// Frames of Time.fixedDeltaTime, one at least.
 		public static void Step (float seconds)
 		{
 			for (int n = Math.Max (1, (int)Math.Round (seconds / Time.fixedDeltaTime)); n > 0; n--) {
