@@ -65,7 +65,7 @@ namespace UnityEngine
 		static void Run (string method)
 		{
 			foreach (MonoBehaviour behaviour in Running ()) {
-				if (behaviour.enabled && behaviour.gameObject.activeInHierarchy) {
+				if (behaviour.started && behaviour.enabled && behaviour.gameObject.activeInHierarchy) {
 					Call (behaviour, method, null);
 				}
 			}
