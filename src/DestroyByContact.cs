@@ -40,7 +40,7 @@ public class DestroyByContact : MonoBehaviour
         if (gameObject.tag == "Key")
         {
             gameManager.GotKey();
-            colorSet = new Color(255f, 150f, 0f, 255f);
+            colorSet = new Color(1f, 150f / 255f, 0f, 1f);
         }
         //SUB LEVEL KEYS
         if (gameObject.tag == "KeyRed")

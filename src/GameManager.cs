@@ -157,14 +157,15 @@ public class GameManager : MonoBehaviour
 		{
 				ClearGeneratedLevel ();
 				scoreSnapshot = score;
+				comboSnapshot = comboScore;
 				SoundManager.instance.PlaySingle (nextLevel);
 				// On the last level, the best score is saved first, then the episode advances only
-				// if par is met by this run or by the stored best.
+				// if there is a next episode and par is met by this run or by the stored best.
 				if (Level == EpisodeData [Episode].LevelData.Length - 1) {
 						SaveGameData ();
 						// scoreData[Episode] is read after SaveGameData, which adds or raises the
 						// entry, so the index is populated here.
-						if (score >= tempData.parScore [Episode] || tempData.scoreData [Episode] >= tempData.parScore [Episode]) {
+						if (Episode + 1 < EpisodeData.Length && (score >= tempData.parScore [Episode] || tempData.scoreData [Episode] >= tempData.parScore [Episode])) {
 								Episode++;
 						}
 						Level = 0;
@@ -195,8 +196,8 @@ public class GameManager : MonoBehaviour
 		
 		public void RestartLevel ()
 		{
-				// A restart rolls the score back to the value at the start of the level, which
-				// LevelComplete records.
+				// A restart rolls the score and combo back to their values at the start of the
+				// level, which LevelComplete records.
 				score = scoreSnapshot;
 				comboScore = comboSnapshot;
 				shellCombo = 0;
@@ -240,9 +241,10 @@ public class GameManager : MonoBehaviour
 		public void RestartEpisode ()
 		{
 				Level = 0;
-				// scoreSnapshot is zeroed before RestartLevel so that score restarts from 0;
-				// comboSnapshot is left untouched.
+				// The snapshots are zeroed before RestartLevel so that score and combo restart
+				// from 0.
 				scoreSnapshot = 0;
+				comboSnapshot = 0;
 				comboScore = 0;
 				RestartLevel ();
 				ResetStars ();

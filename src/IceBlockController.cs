@@ -20,7 +20,7 @@ public class IceBlockController : MonoBehaviour
 		void OnCollisionExit2D (Collision2D coll)
 		{
 				// Non-key parents get their Animator turned back on once the ice leaves them.
-				if (transform.parent.tag != "Key") {
+				if (transform.parent != null && transform.parent.tag != "Key") {
 						transform.parent.GetComponent<Animator> ().enabled = true;
 				}
 				// The ice detaches so that its shards and timers live on independently of the

@@ -224,32 +224,33 @@ public class Movement : MonoBehaviour {
 		animator.SetBool("Ground", grounded);
 
 		Vector2 moveVec;
-		// While stunned, crippleSpeed replaces speed + run. Only the x part of the vector is used.
+		// The touch buttons' move adds to the axis. While stunned, crippleSpeed replaces speed + run.
+		// Only the x part of the vector is used.
 		if (!cripple) {
-			moveVec = new Vector2 (CrossPlatformInputManager.GetAxis ("Horizontal"), CrossPlatformInputManager.GetAxis ("Vertical")) * (speed + run);
+			moveVec = new Vector2 (CrossPlatformInputManager.GetAxis ("Horizontal") + move, CrossPlatformInputManager.GetAxis ("Vertical")) * (speed + run);
 		} else {
-			moveVec = new Vector2 (CrossPlatformInputManager.GetAxis ("Horizontal"), CrossPlatformInputManager.GetAxis ("Vertical")) * (crippleSpeed);
+			moveVec = new Vector2 (CrossPlatformInputManager.GetAxis ("Horizontal") + move, CrossPlatformInputManager.GetAxis ("Vertical")) * (crippleSpeed);
 		}
 
-		move = moveVec.x;
+		float velocity = moveVec.x;
 
 		// Only x is overwritten; y is kept so gravity and the jump forces still act.
-		rb.velocity = new Vector2 (move, rb.velocity.y);
+		rb.velocity = new Vector2 (velocity, rb.velocity.y);
 
 		// change animation speed depending on move direction and speed
-		animator.SetFloat ("Speed", Mathf.Abs (move));
-		// Below 1 the animation plays at normal speed. Above that it scales with speed: move 6
-		// plays at 3x and move 1.5 at 0.75x.
-		if (Mathf.Abs (move) < 1.0f) {
+		animator.SetFloat ("Speed", Mathf.Abs (velocity));
+		// Below 1 the animation plays at normal speed. Above that it scales with speed: 6 plays
+		// at 3x and 1.5 at 0.75x.
+		if (Mathf.Abs (velocity) < 1.0f) {
 			animator.speed = 1.0f;
 		} else {
-			animator.speed = Mathf.Abs(move / 2.0f);
+			animator.speed = Mathf.Abs(velocity / 2.0f);
 		}
 
 		// change direction relative to move speed and direction (negative and positive)
-		if (move > 0 && !facingRight) {
+		if (velocity > 0 && !facingRight) {
 			Flip();
-		} else if(move < 0 && facingRight){
+		} else if(velocity < 0 && facingRight){
 			Flip();
 		}
 	}

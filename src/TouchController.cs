@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class TouchController : MonoBehaviour {
 	Movement movement;
-	float lastClickRight;
-	float lastClickLeft;
+	float lastClickRight = float.NegativeInfinity;
+	float lastClickLeft = float.NegativeInfinity;
 	public float clickInterval = 0.3f;
 
 	// Use this for initialization
@@ -18,9 +18,9 @@ public class TouchController : MonoBehaviour {
 	}
 
 	public void TouchLeftDown() {
-		// A second tap within 0.3 s sets running: taps at 1.00 and 1.25 count. Both timestamps
-		// start at 0, so a tap in the first 0.3 s of play also counts.
-		if (Time.time - lastClickLeft < 0.3) {
+		// A second tap within clickInterval sets running: with 0.3 s, taps at 1.00 and 1.25
+		// count.
+		if (Time.time - lastClickLeft < clickInterval) {
 			movement.running = true;
 		}
 		movement.move = -1f;
@@ -39,7 +39,7 @@ public class TouchController : MonoBehaviour {
 	}
 
 	public void TouchRightDown() {
-		if (Time.time - lastClickRight < 0.3) {
+		if (Time.time - lastClickRight < clickInterval) {
 			movement.running = true;
 		}
 		movement.move = 1f;

@@ -76,6 +76,10 @@ public class FinishTests : GameTest
 		Assert.Equal ("Previous Best: 0\n\n(New High!) Your Score: 70\nCombo: 20\nYou unlocked all the episodes!\n", Text ("InfoText"));
 		Assert.True (Game.passCheck.activeSelf);
 		Assert.False (Game.proCheck.activeSelf || Game.comboCheck.activeSelf);
+		Tap ("TouchNextEpisode");
+		Host.Step (0f);
+		Assert.True (Find ("Key"));
+		Assert.Equal (0, Game.score);
 	}
 
 	// The summary's buttons and the pause panel
@@ -111,16 +115,22 @@ public class FinishTests : GameTest
 	{
 		Play (1);
 		Touch ("Shell", "Key");
+		Touch ("Shell", "Apple");
+		Touch ("Shell", "Turtle");
 		Complete ();
 		Touch ("Shell", "Key");
 		Complete ();
 		Tap ("TouchRetry");
 		Host.Step (0f);
 		Assert.Equal ("Episode 1  Level 2", Text ("LevelText"));
-		Assert.Equal (5, Game.score);
+		Assert.Equal (45, Game.score);
+		Assert.Equal (20, Game.comboScore);
 		Assert.True (Find ("Key"));
 		Assert.False (Game.EpisodeConfirmPanel.activeSelf || Game.OverlayPanel.activeSelf);
 		Assert.Equal (1f, Time.timeScale);
+		Tap ("TouchEpisodeRestart");
+		Host.Step (0f);
+		Assert.Equal (0, Game.comboScore);
 	}
 
 	[Fact]

@@ -50,7 +50,9 @@ public class PlayTests : GameTest
 		Movement movement = Find ("Turtle").GetComponent<Movement> ();
 		Host.Step (0.4f);
 		Tap ("TouchRightDown");
+		Host.Step (0.02f);
 		Assert.Equal (1f, movement.move);
+		Assert.Equal (4f, movement.rb.velocity.x);
 		Assert.False (movement.running);
 		Tap ("TouchLeftUp");
 		Assert.Equal (1f, movement.move);
@@ -244,6 +246,11 @@ public class PlayTests : GameTest
 		GameObject key = Find ("IceKey");
 		Host.Contact (Find ("Shell"), key.transform.Cast<Transform> ().Single ().gameObject, Phase.Exit);
 		Assert.False (key.GetComponent<Animator> ().enabled);
+
+		GameObject loose = Find ("IceCherry").transform.Cast<Transform> ().Single ().gameObject;
+		loose.transform.SetParent (null);
+		Host.Contact (Find ("Shell"), loose, Phase.Exit);
+		Assert.False (loose.GetComponent<SpriteRenderer> ().enabled);
 	}
 
 	[Fact]
