@@ -1,6 +1,6 @@
 // Stand-in for the Play Games plug-in, a sign-in and achievements service that is not rebuilt: no
 // player is signed in, so a report is logged and fails. The other types are empty declarations of
-// the plug-in's types that src/GooglePlayGames/Test.cs names.
+// the plug-in's types that src/GooglePlayGames/PlayGamesTypes.cs names.
 using System;
 using UnityEngine;
 

@@ -112,7 +112,7 @@ namespace GooglePlayGames.BasicApi.Events {
 /// Achievement and leaderboard ids by name. The out-of-the-box id equals the literal reported in
 /// Movement.touchComplete.
 /// </summary>
-public static class GPGSlds {
+public static class GPGSIds {
 	public const string achievement_art_of_war = "ACHIEVEMENT_ART_OF_WAR_ID";
 	public const string achievement_crazy_eights = "ACHIEVEMENT_CRAZY_EIGHTS_ID";
 	public const string achievement_professional_juggler = "ACHIEVEMENT_PROFESSIONAL_JUGGLER_ID";
