@@ -21,18 +21,17 @@ public class SaveLocation : MonoBehaviour {
 		}
 
 		// get the name of the object and clear clone from the string
-		string rep = gameObject.name.ToString();
 		// Instantiated objects get the suffix "(Clone)". It is stripped so the name matches the
 		// prefab name.
-		string str = rep.Replace("(Clone)", string.Empty).Trim();
+		string prefabName = gameObject.name.Replace("(Clone)", string.Empty).Trim();
 
 		// get the current x and y position
-		string xx = "" + gameObject.transform.position.x;
-		string yy = "" + gameObject.transform.position.y;
+		string x = "" + gameObject.transform.position.x;
+		string y = "" + gameObject.transform.position.y;
 
 		string rotZ = "" + gameObject.transform.rotation.eulerAngles.z;
 
 		// write to the file if the setting to do so is selected
-		gameManager.WriteObjectToFile (str, xx +" "+ yy + " " + rotZ);
+		gameManager.WriteObjectToFile (prefabName, x +" "+ y + " " + rotZ);
 	}
 }
