@@ -9,12 +9,12 @@ public class TouchController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// find player object and set the movement variable
-		GameObject temp = GameObject.FindGameObjectWithTag("Player");
-		if (temp == null) {
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		if (player == null) {
 			Debug.Log ("TouchController cannot find player object");
 		}
 
-		movement = temp.GetComponent<Movement> ();
+		movement = player.GetComponent<Movement> ();
 	}
 
 	public void TouchLeftDown() {
