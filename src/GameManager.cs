@@ -126,7 +126,7 @@ public class GameManager : MonoBehaviour
 		
 				//setup game
 				LevelDisplay ();
-				GameObject persistentData = GameObject.Find ("Persistent") as GameObject;
+				GameObject persistentData = GameObject.Find ("Persistent");
 				if (persistentData != null) {
 						tempData = persistentData.GetComponent<PersistentData> ();
 						// The menu's episode number is 1-based, while Episode indexes arrays from
@@ -411,7 +411,7 @@ public class GameManager : MonoBehaviour
 				if (score < localUnlockScore) {
 						// The pass bar fills as score over par. For example, 50 against par 100
 						// gives a scale of 0.5.
-						scoreBarPass.GetComponent<RectTransform> ().transform.localScale = new Vector3 ((float)score / (float)localUnlockScore, 1, 1);
+						scoreBarPass.GetComponent<RectTransform> ().transform.localScale = new Vector3 ((float)score / localUnlockScore, 1, 1);
 						ProBarAnim.SetBool ("isHidden", true);
 
 				}
@@ -422,7 +422,7 @@ public class GameManager : MonoBehaviour
 								// The master bar fills only across the range from par to master.
 								// For example, with par 100 and master 200, a score of 150 gives a
 								// scale of 0.5.
-								scoreBarPro.GetComponent<RectTransform> ().transform.localScale = new Vector3 (((float)score - (float)localUnlockScore) / (localProScore - localUnlockScore), 1, 1);
+								scoreBarPro.GetComponent<RectTransform> ().transform.localScale = new Vector3 (((float)score - localUnlockScore) / (localProScore - localUnlockScore), 1, 1);
 
 						} else {
 								scoreBarPro.GetComponent<RectTransform> ().transform.localScale = new Vector3 (1, 1, 1);
@@ -443,7 +443,7 @@ public class GameManager : MonoBehaviour
 				// The combo bar is capped at full width once the combo target is passed. A target
 				// of 0 yields a NaN scale while comboScore is also 0.
 				if (comboScore <= tempData.comboScore[Episode]) {
-						scoreBarCombo.GetComponent<RectTransform> ().transform.localScale = new Vector3 ((float)comboScore / (float)tempData.comboScore[Episode], 1, 1);
+						scoreBarCombo.GetComponent<RectTransform> ().transform.localScale = new Vector3 ((float)comboScore / tempData.comboScore[Episode], 1, 1);
 						Debug.Log (comboScore + " " + tempData.comboScore [Episode]);
 				} else {
 						scoreBarCombo.GetComponent<RectTransform> ().transform.localScale = new Vector3 (1, 1, 1);
@@ -501,11 +501,11 @@ public class GameManager : MonoBehaviour
 		public void SpawnLevel (int level)
 		{
 				GeneratedLevel = new GameObject ("GeneratedLevel").transform;
-				string whatever = EpisodeData [Episode].LevelData [level].ToString ();
+				string levelData = EpisodeData [Episode].LevelData [level].ToString ();
 				// The text is split on single spaces and newlines only, so records must be one
 				// space apart; doubled spaces or "\r\n" endings leave empty or suffixed tokens
 				// that shift the stride or fail to parse.
-				string[] splitString = whatever.Split (' ', '\n');
+				string[] splitString = levelData.Split (' ', '\n');
 				remainingkeys = 0;
 				fruitTotal = 0;
 				multiplier = 1;
@@ -514,7 +514,7 @@ public class GameManager : MonoBehaviour
 				// Each record is a name followed by three numbers, so the stride is four tokens:
 				// "Apple 2 3 0" puts index i on the name. Turtle and Eagle records still use four
 				// slots even though they read fewer fields.
-				for (int i = 0; i < splitString.Length; i += 3, i++) {
+				for (int i = 0; i < splitString.Length; i += 4) {
 						if (splitString [i] == "Turtle") {
 								player.position = new Vector3 (float.Parse (splitString [i + 1]), float.Parse (splitString [i + 2]), 0f);
 						} else if (splitString [i] == "Eagle") {
