@@ -178,8 +178,7 @@ public class Movement : MonoBehaviour {
 		// next episode, so get the game manager ref and update the episode number
 		// then load the first level
 		gameManager.LevelComplete();
-		GameObject ep = GameObject.Find ("ButtonNextEpisode");
-		ep.GetComponent<Selectable>().interactable = false;
+		GameObject.Find ("ButtonNextEpisode").GetComponent<Selectable>().interactable = false;
 		gameManager.ResetEagle ();
 		gameManager.EpisodeConfirmPanel.SetActive(false);
 		gameManager.OverlayPanel.SetActive (false);
